@@ -17,7 +17,7 @@ namespace Ixtelin.Synapse3.Common
         /// <param name="device">The device.</param>
         /// <param name="pid">The USB product id.</param>
         /// <param name="vid">The USB vendor id.</param>
-        public static void GetDeviceDeatils(Device device, out uint pid, out uint vid)
+        public static void GetDeviceDetails(Device device, out uint pid, out uint vid)
         {
             pid = device.USB_PID;
             vid = device.USB_VID;
@@ -31,7 +31,7 @@ namespace Ixtelin.Synapse3.Common
         public static IEnumerable<string> GetResourceDirectory(Device device)
         {
             uint pid, vid;
-            GetDeviceDeatils(device, out pid, out vid);
+            GetDeviceDetails(device, out pid, out vid);
             return Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, $"Ixtelin.Synapse3_{pid}_{vid}.Resources.dll");
         }
 

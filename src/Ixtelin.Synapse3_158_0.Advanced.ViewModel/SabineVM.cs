@@ -434,7 +434,7 @@ namespace Ixtelin.Synapse3.Advanced.ViewModel
         {
             string defaultImage = $"pack://application:,,,/Ixtelin.Synapse3_{device.Product_ID}_{device.Edition_ID}.Resources;component/Images/{device.Product_ID}_{device.Edition_ID}_{device.Layout}_Sensitivity_Bottom.png";
             uint vid, pid;
-            ResourceHelper.GetDeviceDeatils(device, out pid, out vid);
+            ResourceHelper.GetDeviceDetails(device, out pid, out vid);
             if (ResourceHelper.GetResourceDirectory(device).Any())
             {
                 string resourceImage = $"pack://application:,,,/Ixtelin.Synapse3_{pid}_{vid}.Resources;component/Images/{pid}_{device.Edition_ID}_{device.Layout}_Sensitivity_Bottom.png";
