@@ -78,7 +78,7 @@ namespace Ixtelin.Synapse3.Advanced.ViewModel
             CreateEditProfileCommand();
             CreateDuplicateProfileCommand();
             CreateDeleteButtonPressedCommand();
-            CreateCancelDeleteCommandCommand();
+            CreateCancelDeleteCommand();
             CreateOpenResetWindowCommand();
             var device = UtilityFunctions.ConvertDevice(ApplicationSetting.GetApplicationSettingInstance().CurrentDevice);
             ProductImageSourcePath = ImageHelper.GetImagePath(device);
@@ -282,7 +282,7 @@ namespace Ixtelin.Synapse3.Advanced.ViewModel
         /// <summary>
         /// Creates the Command for Cancel. (i.e to Close the Dialog).
         /// </summary>
-        private void CreateCancelDeleteCommandCommand()
+        private void CreateCancelDeleteCommand()
         {
             this.CancelDeleteCommand = new RelayCommand(CancelDelete);
         }
