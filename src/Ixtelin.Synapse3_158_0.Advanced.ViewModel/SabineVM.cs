@@ -34,7 +34,7 @@ namespace Ixtelin.Synapse3.Advanced.ViewModel
 
         private bool isEscapeKey;
         private bool updateBindings;
-        private string Dragheretext;
+        private string dragHereText;
         private UserControl avaT2MainControl;
         private string currentUserIxtelinIDHash;
         private Path memoryIcon;
@@ -413,11 +413,11 @@ namespace Ixtelin.Synapse3.Advanced.ViewModel
         {
             if (ApplicationSetting.GetApplicationSettingInstance().CurrentCulture == "en-US")
             {
-                Dragheretext = ApplicationSetting.GetApplicationSettingInstance().EnglishDictionary.Where(x => x.Key == "Drag_Here").First().Value;
+                dragHereText = ApplicationSetting.GetApplicationSettingInstance().EnglishDictionary.Where(x => x.Key == "Drag_Here").First().Value;
             }
             else
             {
-                Dragheretext = ApplicationSetting.GetApplicationSettingInstance().OthersDictionary.Where(x => x.Key == "Drag_Here").First().Value;
+                dragHereText = ApplicationSetting.GetApplicationSettingInstance().OthersDictionary.Where(x => x.Key == "Drag_Here").First().Value;
             }
         }
 
