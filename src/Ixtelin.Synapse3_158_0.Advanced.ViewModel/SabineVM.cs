@@ -489,7 +489,7 @@ namespace Ixtelin.Synapse3.Advanced.ViewModel
                             ProfileNameLocal = savedProfile.Name
                         };
 
-                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             objSabine.GetProfileList.Add(savedSabineProfileObject);
                             objSabine.IsCallFromUI = false;
@@ -528,10 +528,10 @@ namespace Ixtelin.Synapse3.Advanced.ViewModel
                     if (isSuccess == true)
                     {
                         DeviceInfo devInfo = ApplicationSetting.GetApplicationSettingInstance().CurrentDevice;
-                        Profile active = client.GetActiveProfileByDeviceHandle(((Device)devInfo).Handle);
+                        Profile active = client.GetActiveProfileByDeviceHandle(devInfo.Handle);
                         objSabine.IsCallFromRemoveProfile = true;
 
-                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             objSabine.GetProfileList.Remove(spToBeDeleted);
                         }));
@@ -661,7 +661,7 @@ namespace Ixtelin.Synapse3.Advanced.ViewModel
                             DeviceProfile = savedProfileDup,
                             ProfileNameLocal = savedProfileDup.Name
                         };
-                        System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                        Application.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             objSabine.GetProfileList.Add(savedSabineProfileObject);
                             objSabine.IsCallFromUI = false;
@@ -674,7 +674,7 @@ namespace Ixtelin.Synapse3.Advanced.ViewModel
                 }
                 finally
                 {
-                    System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                    Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
                         if (busyAnimation != null)
                         {
